@@ -112,20 +112,33 @@ namespace Agilent.TMToolkit.Apps
 			// load the ConfigStore; use the master ConfigStore by default
 			try 
 			{
-				// An alternate file named in the options replaces the master store at startup.
-				if ( m_options.UseAlternateConfigFile )
-				{
-					m_instrumentExplorer.LoadConfigStore( m_options.AltertnateConfigFileName );
-				}
-				else
-				{
-					m_instrumentExplorer.LoadMasterStore();
-				}
+				LoadStartupStore();
 			}
 			catch ( Agilent.TMFramework.InstrumentIO.Configuration.IviConfigStoreException ex )
 			{
 				MainForm.ExceptionHandlers.HandleIviConfigStoreException( ex );
 			}
+		}
+
+		/// <summary>
+		/// Loads the store opened at startup; InstrumentExplorerUI loads the one its command line names.
+		/// </summary>
+		protected virtual void LoadStartupStore()
+		{
+			// An alternate file named in the options replaces the master store at startup.
+			if ( m_options.UseAlternateConfigFile )
+			{
+				m_instrumentExplorer.LoadConfigStore( m_options.AltertnateConfigFileName );
+			}
+			else
+			{
+				m_instrumentExplorer.LoadMasterStore();
+			}
+		}
+
+		protected Agilent.TMFramework.InstrumentIO.Configuration.InstrumentExplorer ExplorerControl
+		{
+			get { return m_instrumentExplorer; }
 		}
 
         /// <summary>
