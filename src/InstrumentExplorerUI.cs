@@ -73,7 +73,9 @@ namespace Agilent.TMToolkit.Apps
 			}
 			else
 			{
-				bool logicalNameLayer = m_selectIOLayer == "Ivi" || m_selectIOLayer.StartsWith( "IVIServerHosted" );
+				// The layer comes from a switch matched in any letter case.
+				bool logicalNameLayer = string.Equals( m_selectIOLayer, "Ivi", StringComparison.OrdinalIgnoreCase )
+					|| m_selectIOLayer.StartsWith( "IVIServerHosted", StringComparison.OrdinalIgnoreCase );
 				selected = FindNode( ExplorerControl.TreeView.Nodes, "*", logicalNameLayer ? typeof( LogicalNameTreeNode ) : typeof( HardwareAssetTreeNode ) );
 			}
 			if ( selected != null )

@@ -263,4 +263,56 @@ public class MainFormTests
 			Assert.Equal( "GPIB1::3::INSTR", Explorer( form ).ConfigStore.HardwareAssets[ 3 ].IOResourceDescriptor );
 		}
 	}
+
+	[Fact]
+	public void UnreadableOrUnwritableStoreShowsAWarning()
+	{
+		using ( Sandbox sandbox = new Sandbox() )
+		{
+			string broken = Path.Combine( sandbox.Folder, "broken.xml" );
+			File.WriteAllText( broken, "<IviConfigStore>" );
+			MainForm form = Open();
+			var shown = Ui.Run( () => Click( form, "m_fileOpenConfigMenuItem" ), Ui.File( broken ), Ui.Close( DialogResult.OK ) );
+			Assert.Contains( "could not be loaded", shown[ 1 ] );
+			Assert.Contains( broken, shown[ 1 ] );
+			Assert.Equal( sandbox.Master, Explorer( form ).CurrentStoreLocation );
+
+			string unwritable = Path.Combine( sandbox.Folder, "no/such/folder.xml" );
+			shown = Ui.Run( () => Click( form, "m_fileSaveAsMenuItem" ), Ui.File( unwritable ), Ui.Close( DialogResult.OK ) );
+			Assert.Contains( "could not be saved to '" + unwritable, shown[ 1 ] );
+			Assert.Equal( sandbox.Master, Explorer( form ).CurrentStoreLocation );
+		}
+	}
+
+	[Fact]
+	public void OptionsDialogSavesTheStartupChoice()
+	{
+		using ( Sandbox sandbox = new Sandbox() )
+		{
+			string alternate = Path.Combine( sandbox.Folder, "alt.xml" );
+			new IviConfigStore().Serialize( alternate );
+			Assert.False( InstrumentExplorerOptions.Load().UseAlternateConfigFile );
+			MainForm form = Open();
+			var shown = Ui.Run( () => Click( form, "m_toolsOptionsMenuItem" ),
+				f =>
+				{
+					( (RadioButton) f.Controls.Find( "m_defConfigAltRadioButton", true )[ 0 ] ).Checked = true;
+					Ui.Fill( "m_okButton", "m_altConfigTextBox", alternate + ".missing" )( f );
+				},
+				Ui.Close( DialogResult.OK ), Ui.Fill( "m_browseButton" ), Ui.File( alternate ), Ui.Fill( "m_okButton" ) );
+			Assert.Equal( "File Not Found: The file '" + alternate + ".missing' does not exist. Choose an existing configuration file.", shown[ 1 ] );
+			Assert.Equal( "Select Alternate Configuration File", shown[ 3 ] );
+			InstrumentExplorerOptions options = InstrumentExplorerOptions.Load();
+			Assert.True( options.UseAlternateConfigFile );
+			Assert.Equal( alternate, options.AltertnateConfigFileName );
+
+			Ui.Run( () => ClickToolBar( form, "m_optionsToolBarButton" ), f =>
+			{
+				( (RadioButton) f.Controls.Find( "m_defConfigMasterRadioButton", true )[ 0 ] ).Checked = true;
+				Ui.Find( f, "m_cancelButton" ).PerformClick();
+			} );
+			Assert.True( InstrumentExplorerOptions.Load().UseAlternateConfigFile );
+			Assert.Equal( alternate, Explorer( Open() ).CurrentStoreLocation );
+		}
+	}
 }

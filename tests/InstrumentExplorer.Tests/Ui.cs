@@ -155,6 +155,7 @@ class Sandbox : IDisposable
 	private const string OptionsKey = @"Software\Agilent\TMToolkit\2.1";
 	public readonly string Folder = Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString( "N" ) );
 	private readonly Dictionary<string, object> m_options = new Dictionary<string, object>();
+	private readonly string m_directory = Environment.CurrentDirectory;
 
 	public Sandbox()
 	{
@@ -195,6 +196,7 @@ class Sandbox : IDisposable
 				key.SetValue( value.Key, value.Value );
 			}
 		}
+		Environment.CurrentDirectory = m_directory;
 		Directory.Delete( Folder, true );
 	}
 }
