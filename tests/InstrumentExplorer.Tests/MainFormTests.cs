@@ -34,7 +34,6 @@ public class MainFormTests
 
 	internal static TreeNode Node( MainForm form, string text )
 	{
-		TreeNode[] found = Explorer( form ).TreeView.Nodes[ 0 ].Nodes.Find( text, true );
 		foreach ( TreeNode node in Explorer( form ).TreeView.Nodes[ 0 ].Nodes )
 		{
 			TreeNode n = FindText( node, text );
