@@ -213,6 +213,7 @@ namespace Agilent.TMFramework.InstrumentIO.Configuration
 			}
 			Root.ExpandAll();
 			m_treeView.EndUpdate();
+			m_treeView.SelectedNode = Root;
 		}
 
 		private HardwareAssetTreeNode AddAssetNode( IviHardwareAsset asset )
@@ -260,8 +261,7 @@ namespace Agilent.TMFramework.InstrumentIO.Configuration
 		/// <summary>Adds the node of a logical name that is already in the store.</summary>
 		public void AddIviLogicalNameToUI( IviLogicalName logicalName )
 		{
-			LogicalNameTreeNode node = AddLogicalNameNode( logicalName );
-			Modified( node );
+			Modified( AddLogicalNameNode( logicalName ).Parent );
 		}
 
 		private void Modified( TreeNode node )
