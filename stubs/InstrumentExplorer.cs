@@ -533,7 +533,10 @@ namespace Agilent.TMFramework.InstrumentIO.Configuration
 			m_cancel = true;
 		}
 
-		/// <summary>Reports progress, then lets the message loop run so that Cancel can be clicked.</summary>
+		/// <summary>
+		/// Reports progress, then lets the message loop run for a quarter second, the time a bus query stands
+		/// for here, so that Cancel can be clicked.
+		/// </summary>
 		private void Progress( string message, int percentComplete )
 		{
 			if ( ProgressUpdate != null )
