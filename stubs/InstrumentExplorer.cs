@@ -187,10 +187,7 @@ namespace Agilent.TMFramework.InstrumentIO.Configuration
 			}
 			m_location = file;
 			m_modified = false;
-			if ( m_treeView.Nodes.Count > 0 )
-			{
-				m_treeView.Nodes[ 0 ].Text = file;
-			}
+			Root.Text = file;
 		}
 
 		private TreeNode Root
