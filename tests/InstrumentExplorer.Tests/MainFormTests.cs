@@ -17,6 +17,26 @@ public class MainFormTests
 		return form;
 	}
 
+	/// <summary>
+	/// Runs MainForm.Main as a new process would: no main window owns its warnings yet, and the exception
+	/// handlers and the quit message it leaves behind are gone afterwards.
+	/// </summary>
+	internal static void RunMain()
+	{
+		Type handlers = typeof( MainForm ).GetNestedType( "ExceptionHandlers", System.Reflection.BindingFlags.NonPublic );
+		handlers.GetProperty( "OwnerWindow" ).SetValue( null, null );
+		try
+		{
+			Ui.Call( typeof( MainForm ), "Main" );
+		}
+		finally
+		{
+			Application.ThreadException -= (System.Threading.ThreadExceptionEventHandler) Delegate.CreateDelegate( typeof( System.Threading.ThreadExceptionEventHandler ), handlers.GetMethod( "ThreadException" ) );
+			AppDomain.CurrentDomain.UnhandledException -= (UnhandledExceptionEventHandler) Delegate.CreateDelegate( typeof( UnhandledExceptionEventHandler ), handlers.GetMethod( "AppDomainUnhandledException" ) );
+			Application.DoEvents();
+		}
+	}
+
 	internal static InstrumentExplorer Explorer( MainForm form )
 	{
 		return Ui.Get<InstrumentExplorer>( form, "m_instrumentExplorer" );
@@ -75,7 +95,7 @@ public class MainFormTests
 		using ( Sandbox sandbox = new Sandbox() )
 		{
 			string root = null;
-			Ui.Run( () => Ui.Call( typeof( MainForm ), "Main" ), f =>
+			Ui.Run( RunMain, f =>
 			{
 				Ui.Call( f, "OnActivated", EventArgs.Empty );
 				root = Explorer( (MainForm) f ).TreeView.Nodes[ 0 ].Text + "/" + Node( (MainForm) f, "MyDmm" ).Parent.Text + "/" + ( (MainForm) f ).Menu.MenuItems[ 0 ].Text;
@@ -84,13 +104,9 @@ public class MainFormTests
 			Assert.Equal( sandbox.Master + "/BenchDmm/&File", root );
 
 			File.Delete( sandbox.Master );
-			// As in a new process, no main window owns the warning.
-			typeof( MainForm ).GetNestedType( "ExceptionHandlers", System.Reflection.BindingFlags.NonPublic ).GetProperty( "OwnerWindow" ).SetValue( null, null );
-			var shown = Ui.Run( () => Ui.Call( typeof( MainForm ), "Main" ), Ui.Close( DialogResult.OK ) );
+			var shown = Ui.Run( RunMain, Ui.Close( DialogResult.OK ) );
 			Assert.Contains( "configuration server is not installed", Assert.Single( shown ) );
 			Assert.Empty( Application.OpenForms );
-			// Main ended with Application.Exit; its quit message is taken here so later tests' loops run.
-			Application.DoEvents();
 		}
 	}
 

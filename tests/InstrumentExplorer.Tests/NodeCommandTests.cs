@@ -144,7 +144,7 @@ public class NodeCommandTests
 			Assert.Contains( "at Agilent.TMToolkit.Apps.OptionsDialog", report );
 			Assert.EndsWith( "Toolkit:TMToolkit_ErrorReport@errors.example", report );
 			Assert.False( form.Visible );
-			Ui.Run( () => Ui.Call( typeof( MainForm ), "Main" ),
+			Ui.Run( RunMain,
 				f =>
 				{
 					// The next paint of the main window fails inside its message loop.
@@ -164,7 +164,6 @@ public class NodeCommandTests
 					report = f.Controls.Find( "Report", true )[ 0 ].Text;
 					f.Close();
 				} );
-			Application.DoEvents();
 			Assert.StartsWith( "Product: Instrument Explorer\r\nException: System.InvalidOperationException\r\nMessage: boom", report );
 			Assert.Empty( Application.OpenForms );
 		}
