@@ -9,7 +9,6 @@ using System.IO;
 using System.Windows.Forms;
 using Agilent.TMFramework;
 using Ivi.ConfigServer.Interop;
-using Visa = Agilent.TMFramework.InstrumentIO.Visa;
 
 namespace Agilent.TMFramework.InstrumentIO.Configuration
 {
@@ -365,7 +364,9 @@ namespace Agilent.TMFramework.InstrumentIO.Configuration
 					}
 				}
 				// Logical names whose session lost its asset hang under the root.
-				foreach ( TreeNode child in new List<TreeNode>( EnumerateChildren( node ) ) )
+				TreeNode[] children = new TreeNode[ node.Nodes.Count ];
+				node.Nodes.CopyTo( children, 0 );
+				foreach ( TreeNode child in children )
 				{
 					child.Remove();
 					Root.Nodes.Add( child );
@@ -377,14 +378,6 @@ namespace Agilent.TMFramework.InstrumentIO.Configuration
 			}
 			node.Remove();
 			Modified( parent );
-		}
-
-		private static IEnumerable<TreeNode> EnumerateChildren( TreeNode node )
-		{
-			foreach ( TreeNode child in node.Nodes )
-			{
-				yield return child;
-			}
 		}
 
 		private void TreeViewAfterLabelEdit( object sender, NodeLabelEditEventArgs e )
