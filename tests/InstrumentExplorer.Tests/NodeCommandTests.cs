@@ -121,7 +121,9 @@ public class NodeCommandTests
 			string output = Recorder( viewer );
 			Environment.SetEnvironmentVariable( "MONO_HELP_VIEWER", viewer );
 			Click( form, "m_helpTopicsMenuItem" );
-			Assert.EndsWith( "/InstrumentExplorer.chm", WaitFor( output ) );
+			string helpFile = WaitFor( output );
+			Assert.EndsWith( "/InstrumentExplorer.chm", helpFile );
+			Assert.True( File.Exists( helpFile ), helpFile );
 		}
 	}
 
