@@ -41,7 +41,16 @@ namespace Agilent.TMToolkit.Apps
             int iI;
 
             // Get any IE options.
-            InstrumentExplorerOptions options = InstrumentExplorerOptions.Load();
+            InstrumentExplorerOptions options;
+            try
+            {
+                options = InstrumentExplorerOptions.Load();
+            }
+            catch (Exception)
+            {
+                // As in MainForm, options that cannot be read give way to the defaults.
+                options = new InstrumentExplorerOptions();
+            }
 
             for (iI = 0; iI < args.Length; ++iI)
             {
@@ -49,7 +58,7 @@ namespace Agilent.TMToolkit.Apps
                 if (String.Equals(args[iI], "/alt", StringComparison.InvariantCultureIgnoreCase))
                 {
                     // Check whether they specified the alt config file name.
-                    if (++iI == args.Length || args[iI][0] == '/' || args[iI][0] == '-')
+                    if (++iI == args.Length || args[iI].Length == 0 || args[iI][0] == '/' || args[iI][0] == '-')
                     {
                         MessageBox.Show(TMToolkitApps.InstrumentExplorer_ErrorMissingConfigurationFile, InstrumentExplorerUI.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;

@@ -107,6 +107,8 @@ namespace Agilent.TMToolkit.Apps
 			}
 			catch( System.Exception )
 			{
+				// Options that cannot be read give way to the defaults, so the master store loads.
+				m_options = new InstrumentExplorerOptions();
 			}
 			
 			// load the ConfigStore; use the master ConfigStore by default
@@ -1503,6 +1505,7 @@ namespace Agilent.TMToolkit.Apps
 					= new Agilent.TMFramework.InternalUtils.WinForms.ErrorReporter( "Toolkit:TMToolkit_ErrorReport@errors.example", this.Text, ex );
 				Agilent.TMFramework.InternalUtils.WinForms.ErrorReporterForm f = new Agilent.TMFramework.InternalUtils.WinForms.ErrorReporterForm( err );
 				f.ShowDialog();
+				f.Dispose();
 				return;
 			}
 		}
@@ -1606,6 +1609,7 @@ namespace Agilent.TMToolkit.Apps
 					= new Agilent.TMFramework.InternalUtils.WinForms.ErrorReporter( "Toolkit:TMToolkit_ErrorReport@errors.example", this.Text, ex );
 				Agilent.TMFramework.InternalUtils.WinForms.ErrorReporterForm f = new Agilent.TMFramework.InternalUtils.WinForms.ErrorReporterForm( err );
 				f.ShowDialog();
+				f.Dispose();
 				return;
 			}
 		}
@@ -1684,6 +1688,7 @@ namespace Agilent.TMToolkit.Apps
 				Agilent.TMFramework.InternalUtils.WinForms.ErrorReporter err = new Agilent.TMFramework.InternalUtils.WinForms.ErrorReporter( "Toolkit:TMToolkit_ErrorReport@errors.example", s_productName, ex );
 				Agilent.TMFramework.InternalUtils.WinForms.ErrorReporterForm f = new Agilent.TMFramework.InternalUtils.WinForms.ErrorReporterForm( err );
 				f.ShowDialog();
+				f.Dispose();
 				System.Windows.Forms.Application.Exit();
 			}
 

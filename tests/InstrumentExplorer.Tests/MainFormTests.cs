@@ -134,6 +134,9 @@ public class MainFormTests
 			var shown = Ui.Run( () => Ui.Call( form, "OnActivated", EventArgs.Empty ), Ui.Close( DialogResult.OK ) );
 			Assert.Contains( alternate, Assert.Single( shown ) );
 			Assert.True( form.Visible );
+
+			sandbox.SaveUnreadableOptions();
+			Assert.Equal( sandbox.Master, Explorer( Open() ).CurrentStoreLocation );
 		}
 	}
 

@@ -66,6 +66,10 @@ public class ProgramTests
 			options.Save();
 			Start( form => location = Explorer( form ).CurrentStoreLocation );
 			Assert.Equal( alternate, location );
+
+			sandbox.SaveUnreadableOptions();
+			Start( form => location = Explorer( form ).CurrentStoreLocation );
+			Assert.Equal( sandbox.Master, location );
 		}
 	}
 

@@ -182,6 +182,15 @@ class Sandbox : IDisposable
 		get { return Path.Combine( Folder, "MasterStore.xml" ); }
 	}
 
+	/// <summary>Saves the alternate-file flag as text where the options keep a number, so loading them throws.</summary>
+	public void SaveUnreadableOptions()
+	{
+		using ( RegistryKey key = Registry.CurrentUser.CreateSubKey( OptionsKey ) )
+		{
+			key.SetValue( "InstrumentExplorer_UseAltConfigFile", "1" );
+		}
+	}
+
 	public void Dispose()
 	{
 		foreach ( Form f in new ArrayList( Application.OpenForms ) )
