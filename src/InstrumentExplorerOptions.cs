@@ -34,7 +34,7 @@ namespace Agilent.TMToolkit.Apps
         }
         private bool m_useAltConfig = false;
 
-        public string AltertnateConfigFileName
+        public string AlternateConfigFileName
         {
             get { return m_altConfigFile; }
             // Null is stored as an empty string, so the getter never returns null and Save always
@@ -85,7 +85,7 @@ namespace Agilent.TMToolkit.Apps
                 options.UseAlternateConfigFile = ((int)userKey.GetValue(s_useAltKeyName, 0) != 0);
                 // A missing value gives an empty string. A value stored as a different type makes
                 // the cast throw.
-                options.AltertnateConfigFileName = (string)userKey.GetValue(s_altFileNameKeyName, String.Empty);
+                options.AlternateConfigFileName = (string)userKey.GetValue(s_altFileNameKeyName, String.Empty);
                 userKey.Close();
             }
             return options;

@@ -72,7 +72,7 @@ namespace Agilent.TMToolkit.Apps
                     }
 
                     // Build the alternate configuration file info.
-                    options.AltertnateConfigFileName = args[iI];
+                    options.AlternateConfigFileName = args[iI];
                     // The file from the command line wins over the saved registry choice. These
                     // options are never saved here, so the registry keeps its old value.
                     options.UseAlternateConfigFile = true;
@@ -84,7 +84,7 @@ namespace Agilent.TMToolkit.Apps
 
             if (options.UseAlternateConfigFile)
             {
-                defaultConfiguration = Configuration.FromConfigFile(options.AltertnateConfigFileName);
+                defaultConfiguration = Configuration.FromConfigFile(options.AlternateConfigFileName);
             }
             else
             {

@@ -130,7 +130,7 @@ namespace Agilent.TMToolkit.Apps
 			// An alternate file named in the options replaces the master store at startup.
 			if ( m_options.UseAlternateConfigFile )
 			{
-				m_instrumentExplorer.LoadConfigStore( m_options.AltertnateConfigFileName );
+				m_instrumentExplorer.LoadConfigStore( m_options.AlternateConfigFileName );
 			}
 			else
 			{

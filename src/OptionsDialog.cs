@@ -32,7 +32,7 @@ namespace Agilent.TMToolkit.Apps
 			{
 				m_defConfigMasterRadioButton.Checked = false;
 				m_defConfigAltRadioButton.Checked = true;
-				m_altConfigTextBox.Text = options.AltertnateConfigFileName;
+				m_altConfigTextBox.Text = options.AlternateConfigFileName;
 			}
 			else
 			{
@@ -40,7 +40,7 @@ namespace Agilent.TMToolkit.Apps
 				m_defConfigAltRadioButton.Checked = false;
 				// The stored name still fills the disabled box, so switching to the alternate
 				// option shows the previous path.
-				m_altConfigTextBox.Text = options.AltertnateConfigFileName;
+				m_altConfigTextBox.Text = options.AlternateConfigFileName;
 				m_altConfigTextBox.Enabled = false;
 				m_browseButton.Enabled = false;
 			}
@@ -344,7 +344,7 @@ namespace Agilent.TMToolkit.Apps
 			// The file name is stored even when the master file is chosen, so the alternate path
 			// is kept for next time.
 			m_options.UseAlternateConfigFile = m_defConfigAltRadioButton.Checked;
-			m_options.AltertnateConfigFileName = filename;
+			m_options.AlternateConfigFileName = filename;
 
 			try
 			{

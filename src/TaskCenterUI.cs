@@ -23,7 +23,7 @@ namespace Agilent.TMToolkit
 			string alternate;
 			try
 			{
-				alternate = InstrumentExplorerOptions.Load().AltertnateConfigFileName;
+				alternate = InstrumentExplorerOptions.Load().AlternateConfigFileName;
 			}
 			catch ( System.Exception )
 			{

@@ -122,7 +122,7 @@ public class MainFormTests
 			store.Serialize( alternate );
 			InstrumentExplorerOptions options = new InstrumentExplorerOptions();
 			options.UseAlternateConfigFile = true;
-			options.AltertnateConfigFileName = alternate;
+			options.AlternateConfigFileName = alternate;
 			options.Save();
 			MainForm form = Open();
 			Assert.Equal( alternate, Explorer( form ).CurrentStoreLocation );
@@ -322,7 +322,7 @@ public class MainFormTests
 			Assert.Equal( "Select Alternate Configuration File", shown[ 3 ] );
 			InstrumentExplorerOptions options = InstrumentExplorerOptions.Load();
 			Assert.True( options.UseAlternateConfigFile );
-			Assert.Equal( alternate, options.AltertnateConfigFileName );
+			Assert.Equal( alternate, options.AlternateConfigFileName );
 
 			Ui.Run( () => ClickToolBar( form, "m_optionsToolBarButton" ), f =>
 			{

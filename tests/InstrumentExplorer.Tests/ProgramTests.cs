@@ -41,7 +41,7 @@ public class ProgramTests
 			string alternate = Path.Combine( sandbox.Folder, "alt.xml" );
 			new IviConfigStore().Serialize( alternate );
 			InstrumentExplorerOptions options = new InstrumentExplorerOptions();
-			options.AltertnateConfigFileName = alternate;
+			options.AlternateConfigFileName = alternate;
 			options.Save();
 			string location = null;
 			object[] stores = null;
