@@ -1471,22 +1471,19 @@ namespace Agilent.TMToolkit.Apps
 			m_detailsTextBox.Height             = heightToSet;
 		}
 
-		/// <summary>
-		/// The parameter shadows the field of the same name; the body uses the parameter.
-		/// </summary>
-		private void LaunchInteractiveIO( System.Windows.Forms.TreeNode m_treeNode )
+		private void LaunchInteractiveIO( System.Windows.Forms.TreeNode treeNode )
 		{
 			// The code below implements the functionality that executing the Interactive IO
 			// application accepting the IVI Logical Name (or IVI Resource Name) as an
 			// argument passed to interactiveio.
 			//
 
-			Agilent.TMFramework.InstrumentIO.Configuration.HardwareAssetTreeNode hartn = m_treeNode as Agilent.TMFramework.InstrumentIO.Configuration.HardwareAssetTreeNode;
+			Agilent.TMFramework.InstrumentIO.Configuration.HardwareAssetTreeNode hardwareAssetNode = treeNode as Agilent.TMFramework.InstrumentIO.Configuration.HardwareAssetTreeNode;
 
-			if ( hartn == null )
+			if ( hardwareAssetNode == null )
 				return;
 
-			if ( hartn.IviHardwareAsset == null )
+			if ( hardwareAssetNode.IviHardwareAsset == null )
 				return;
 
 			try
@@ -1497,7 +1494,7 @@ namespace Agilent.TMToolkit.Apps
 				// The asset's I/O resource descriptor is the only command-line argument. A failure
 				// to start the process is reported in a dialog, but unlike HandleException it does
 				// not end the application.
-				System.Diagnostics.Process.Start( interactiveIOFileName, hartn.IviHardwareAsset.IOResourceDescriptor );
+				System.Diagnostics.Process.Start( interactiveIOFileName, hardwareAssetNode.IviHardwareAsset.IOResourceDescriptor );
 			}
 			catch (System.Exception ex)
 			{
@@ -1510,7 +1507,7 @@ namespace Agilent.TMToolkit.Apps
 			}
 		}
 
-		private void LaunchInstrumentSessionWizard( System.Windows.Forms.TreeNode m_treeNode )
+		private void LaunchInstrumentSessionWizard( System.Windows.Forms.TreeNode treeNode )
 		{
 			Ivi.ConfigServer.Interop.IviHardwareAsset hardwareAssetInstance = null;
 			Ivi.ConfigServer.Interop.IviLogicalName logicalNameInstance = null;
@@ -1519,15 +1516,15 @@ namespace Agilent.TMToolkit.Apps
 			string instrumentIdentification = string.Empty;
 
 			// get the selected iviHardwareAsset )
-			if ( m_treeNode is Agilent.TMFramework.InstrumentIO.Configuration.HardwareAssetTreeNode )
+			if ( treeNode is Agilent.TMFramework.InstrumentIO.Configuration.HardwareAssetTreeNode )
 			{
-				Agilent.TMFramework.InstrumentIO.Configuration.HardwareAssetTreeNode hardwareAssetNode = ( Agilent.TMFramework.InstrumentIO.Configuration.HardwareAssetTreeNode ) m_treeNode;
+				Agilent.TMFramework.InstrumentIO.Configuration.HardwareAssetTreeNode hardwareAssetNode = ( Agilent.TMFramework.InstrumentIO.Configuration.HardwareAssetTreeNode ) treeNode;
 				hardwareAssetInstance = hardwareAssetNode.IviHardwareAsset;
 				instrumentIdentification = m_instrumentExplorer.GetInstrumentIdentification( hardwareAssetNode );
 			}
-			else if ( m_treeNode is Agilent.TMFramework.InstrumentIO.Configuration.LogicalNameTreeNode )
+			else if ( treeNode is Agilent.TMFramework.InstrumentIO.Configuration.LogicalNameTreeNode )
 			{
-				Agilent.TMFramework.InstrumentIO.Configuration.LogicalNameTreeNode logicalNameNode = ( Agilent.TMFramework.InstrumentIO.Configuration.LogicalNameTreeNode ) m_treeNode;
+				Agilent.TMFramework.InstrumentIO.Configuration.LogicalNameTreeNode logicalNameNode = ( Agilent.TMFramework.InstrumentIO.Configuration.LogicalNameTreeNode ) treeNode;
 				logicalNameInstance = logicalNameNode.IviLogicalName;
 			}
 
@@ -1585,7 +1582,7 @@ namespace Agilent.TMToolkit.Apps
 				{
 					// A logical name returned in slot 3 is added to the tree only when the wizard
 					// started from a hardware asset node.
-					if ( m_treeNode is Agilent.TMFramework.InstrumentIO.Configuration.HardwareAssetTreeNode )
+					if ( treeNode is Agilent.TMFramework.InstrumentIO.Configuration.HardwareAssetTreeNode )
 					{
 						logicalNameInstance = args[ 3 ] as Ivi.ConfigServer.Interop.IviLogicalName;
 						if ( logicalNameInstance != null )
