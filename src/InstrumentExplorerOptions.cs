@@ -57,8 +57,7 @@ namespace Agilent.TMToolkit.Apps
             {
                 // The flag is stored as a registry DWORD of 0 or 1, which Load reads back as an
                 // int.
-                int bitmask = (m_useAltConfig ? 1 : 0);
-                userKey.SetValue(s_useAltKeyName, bitmask);
+                userKey.SetValue(s_useAltKeyName, m_useAltConfig ? 1 : 0);
                 userKey.SetValue(s_altFileNameKeyName, m_altConfigFile);
                 userKey.Close();
             }
