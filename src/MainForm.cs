@@ -1197,10 +1197,10 @@ namespace Agilent.TMToolkit.Apps
 		private void Save()
 		{
 			// check that the configstore has a location
-			string ConfigFileName = m_instrumentExplorer.CurrentStoreLocation;
+			string configFileName = m_instrumentExplorer.CurrentStoreLocation;
 			// A store with a null or empty location has never been saved to a file, so the user is
 			// asked for one.
-			if ( ConfigFileName == null || ConfigFileName.Length == 0 )
+			if ( configFileName == null || configFileName.Length == 0 )
 			{
 				SaveAs();
 				return;
