@@ -167,6 +167,8 @@ class Sandbox : IDisposable
 		}
 		Environment.SetEnvironmentVariable( "IVI_MASTER_STORE", Master );
 		Environment.SetEnvironmentVariable( "VISA_INSTRUMENTS", Path.Combine( Folder, "instruments.txt" ) );
+		// Mono's file dialogs open on the desktop folder when the folder they last showed is gone.
+		Environment.SetEnvironmentVariable( "XDG_DESKTOP_DIR", Path.GetTempPath() );
 		using ( RegistryKey key = Registry.CurrentUser.CreateSubKey( OptionsKey ) )
 		{
 			foreach ( string name in key.GetValueNames() )
