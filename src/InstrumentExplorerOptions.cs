@@ -79,12 +79,17 @@ namespace Agilent.TMToolkit.Apps
             // an empty name.
             if (userKey != null)
             {
-                // The cast needs the value to be a DWORD. If the value is stored as any other
-                // type, this throws instead of falling back to the default.
-                options.UseAlternateConfigFile = ((int)userKey.GetValue(s_useAltKeyName, 0) != 0);
-                // A missing value gives an empty string. A value stored as a different type makes
-                // the cast throw.
-                options.AlternateConfigFileName = (string)userKey.GetValue(s_altFileNameKeyName, String.Empty);
+                try
+                {
+                    // The cast needs the value to be a DWORD. A missing value gives an empty string.
+                    options.UseAlternateConfigFile = ((int)userKey.GetValue(s_useAltKeyName, 0) != 0);
+                    options.AlternateConfigFileName = (string)userKey.GetValue(s_altFileNameKeyName, String.Empty);
+                }
+                catch (InvalidCastException)
+                {
+                    // Options stored as another type cannot be read and give way to the defaults.
+                    options = new InstrumentExplorerOptions();
+                }
                 userKey.Close();
             }
             return options;

@@ -41,16 +41,7 @@ namespace Agilent.TMToolkit.Apps
             int iI;
 
             // Get any IE options.
-            InstrumentExplorerOptions options;
-            try
-            {
-                options = InstrumentExplorerOptions.Load();
-            }
-            catch (Exception)
-            {
-                // As in MainForm, options that cannot be read give way to the defaults.
-                options = new InstrumentExplorerOptions();
-            }
+            InstrumentExplorerOptions options = InstrumentExplorerOptions.Load();
 
             for (iI = 0; iI < args.Length; ++iI)
             {

@@ -107,8 +107,6 @@ namespace Agilent.TMToolkit.Apps
 			}
 			catch( System.Exception )
 			{
-				// Options that cannot be read give way to the defaults, so the master store loads.
-				m_options = new InstrumentExplorerOptions();
 			}
 			
 			// load the ConfigStore; use the master ConfigStore by default

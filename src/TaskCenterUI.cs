@@ -20,16 +20,7 @@ namespace Agilent.TMToolkit
 			stores.Name = "Stores";
 			stores.Dock = DockStyle.Fill;
 			string master = Ivi.ConfigServer.Interop.IviConfigStore.MasterLocation;
-			string alternate;
-			try
-			{
-				alternate = InstrumentExplorerOptions.Load().AlternateConfigFileName;
-			}
-			catch ( System.Exception )
-			{
-				// Options that cannot be read give way to the defaults, as in the program.
-				alternate = string.Empty;
-			}
+			string alternate = InstrumentExplorerOptions.Load().AlternateConfigFileName;
 			stores.Items.Add( "Master store: " + ( string.IsNullOrEmpty( master ) ? "(none)" : master ) );
 			stores.Items.Add( "Alternate file: " + ( alternate.Length == 0 ? "(none)" : alternate ) );
 			Controls.Add( stores );
